@@ -53,7 +53,7 @@ namespace WinHue3
 
                         _bridge.IpAddress = ip;
 
-                        lblMsg.Text = GlobalStrings.Manual_Bridge_Found;
+                        lblMsg.Text = String.Format(GlobalStrings.Manual_Bridge_Found, ip);
 
                         // Locked while polling so the address being paired cannot change; Finish
                         // later saves this same text.
