@@ -59,10 +59,10 @@ namespace WinHue3
                 w.WriteLine(data);
                 
                 w.Close();
-
-                if (OnMessageAdded != null)
-                    OnMessageAdded(null, EventArgs.Empty);
             }            
+
+            if (OnMessageAdded != null)
+                OnMessageAdded(null, EventArgs.Empty);
         }
 
         static public void WriteMessageCollectionToLog(MessageCollection col)

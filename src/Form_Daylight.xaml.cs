@@ -45,14 +45,14 @@ namespace WinHue3
         {
             // One to three whole digits, a dot, at least three decimals and a hemisphere letter,
             // as in 45.500N; \z also rejects a trailing newline.
-            Regex regex = new Regex(@"^[0-9]{1,3}\.[0-9]{3,}[N|S]\z");
+            Regex regex = new Regex(@"^[0-9]{1,3}\.[0-9]{3,}[NS]\z");
 
             return regex.IsMatch(tbLat.Text);
         }
 
         private bool ValidateLongitude()
         {
-            Regex regex = new Regex(@"^[0-9]{1,3}\.[0-9]{3,}[W|E]\z");
+            Regex regex = new Regex(@"^[0-9]{1,3}\.[0-9]{3,}[WE]\z");
 
             return regex.IsMatch(tbLong.Text);
         }
