@@ -18,6 +18,9 @@ namespace WinHue3
             br = bridge;
 
             Sensor s = br.GetSensor(1);
+            // A key the bridge no longer knows gives no sensor; the fields stay empty and the error is logged when the dialog closes.
+            if (s == null) return;
+
             // Sensor 1 is read as the daylight sensor; a config of another type throws here.
             DaylightSensorConfig dsc = (DaylightSensorConfig)s.config;
 
