@@ -14,10 +14,10 @@ namespace WinHue3
 
         static private String currentlogfile;
         static private StringBuilder _events;
-        private static System.Windows.Controls.RichTextBox _eventRTB;
+        private static RichTextBox _eventRTB;
         private static String _lastMessage;
 
-        public static void SetEventLogControl(System.Windows.Controls.RichTextBox rtb)
+        public static void SetEventLogControl(RichTextBox rtb)
         {
             _eventRTB = rtb;
         }
