@@ -76,15 +76,11 @@ namespace WinHue3
 
                 if (messageType == typeof(Error))
                 {
-                    Error er = (Error)m;
-
-                    WriteToLog(String.Format("ERROR: {0}", er.ToString()));
+                    WriteToLog(String.Format("ERROR: {0}", m.ToString()));
                 }
-                else if (messageType == typeof(HueLib.Success))
+                else if (messageType == typeof(Success))
                 {
-                    Success s = (Success)m;
-
-                    WriteToLog(String.Format("SUCCESS: {0}", s.ToString()));
+                    WriteToLog(String.Format("SUCCESS: {0}", m.ToString()));
                 }
                 else if (messageType == typeof(CreationSuccess))
                 {
